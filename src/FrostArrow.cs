@@ -1,0 +1,85 @@
+using UnityEngine;
+
+/// <summary>
+/// Pickup that follows the same arc as Coin while spinning, and grants frost arrows on contact.
+/// </summary>
+public class FrostArrow : MonoBehaviour
+{
+    private Vector3 startPos;
+    private Vector3 endPos;
+    private float timeCounter;
+    private float startTime;
+    private float RandomDirection;
+
+    [SerializeField]
+    private float speed = 0.4f;
+    [SerializeField]
+    private float journeyTime = 1.0F;
+
+    // Use this for initialization
+    void Start()
+    {
+        if (Random.value >= 0.5f)
+        {
+            RandomDirection = 1;
+        }
+        else
+        {
+            RandomDirection = -1;
+        }
+        startTime = Time.time;
+        startPos = gameObject.transform.position;
+        endPos = GameManager.Player.transform.position;
+    }
+
+    void FixedUpdate()
+    {
+        SlerpMove();
+    }
+
+    void SlerpMove()
+    {
+        // Spins at 100 degrees per second regardless of the arc.
+        transform.Rotate(new Vector3(0, 0, 100 * Time.deltaTime));
+        // Calculate the middle point
+        Vector3 centerPoint = (startPos + endPos) * 0.5F;
+
+        // Offsets the centre by one unit up or down so the path curves.
+        centerPoint -= new Vector3(0, RandomDirection, 0);
+
+        // Get the relative positions of your startPos and endPos based 
+        // on the new center
+        Vector3 startRelCenter = startPos - centerPoint;
+        Vector3 endRelCenter = endPos - centerPoint;
+
+        // The fracJourney is the journey based on your journeyTime (in 
+        // seconds) based on the current time.
+        float fracJourney = (Time.time - startTime) / journeyTime;
+
+        // Speherically interpolate between the start and end points, 
+        // shouldn't have to change the frac value.
+        transform.position = Vector3.Slerp(startRelCenter, endRelCenter, fracJourney);
+
+        // Your new centerpoint is relative. Add it to the position 
+        // so you can see it laying around in the environment.
+        transform.position += centerPoint;
+    }
+
+    void MoveObjectDirectly()
+    {
+        timeCounter += Time.deltaTime;
+        transform.position = Vector3.Lerp(startPos, endPos, speed * timeCounter);
+    }
+
+    private void OnTriggerEnter2D(Collider2D other)
+    {
+        if (other.tag == "Player")
+        {
+            // Sets the count to the bought amount rather than adding, so repeat pickups refill but
+            // do not stack.
+            bufController.frostArrowCount = PlayerPrefs.GetInt("shop_frostArrowsCount");
+            bufController.haveFrostArrow = true;
+            Destroy(gameObject);
+        }
+    }
+}
