@@ -27,6 +27,7 @@ public class ExplosiveMob : MonoBehaviour
     {
         // The target is read once, and later changes to GameManager.Player are not followed.
         target = GameManager.Player;
+        gameManager = GameManager.gameManager.gameObject;
         Alive = true;
     }
 

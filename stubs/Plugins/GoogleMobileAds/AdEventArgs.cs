@@ -1,0 +1,23 @@
+// Stand-in for the Google Mobile Ads plugin: the event arguments of its ad events.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    /// <summary>
+    /// Named by the plugin's IAdLoaderClient only.
+    /// </summary>
+    public class CustomNativeEventArgs : EventArgs
+    {
+    }
+}
