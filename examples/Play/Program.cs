@@ -1,5 +1,5 @@
 // The console host: does Unity's part for the game. It builds a scene, then reads the player's
-// commands from standard input, one a line, and lets one frame pass after each:
+// commands from standard input, one a line (# starts a comment), and lets one frame pass after each:
 //   wait S | press NAME | stick X Y | release | show | quit
 // Usage: dotnet run --project examples/Play [-- SCENE] [--no-fill]   (SCENE defaults to AmongNight;
 // --no-fill: the ad network has no ad to give, so every ad load fails).
@@ -38,7 +38,8 @@ public static class Program
     /// <summary>Carries out one command, then lets one frame pass; false once the run should end.</summary>
     public static bool Run(string line)
     {
-        var words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        var hash = line.IndexOf('#');
+        var words = (hash < 0 ? line : line.Substring(0, hash)).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         var command = words.Length > 0 ? words[0] : "";
         if (command == "quit")
         {
@@ -57,10 +58,16 @@ public static class Program
         {
             CnInputManager.SetAxis("Horizontal", x);
             CnInputManager.SetAxis("Vertical", y);
-            if (!touching && Bow.bow != null)
+            if (!touching)
             {
+                // The finger lands: the touch reaches the bow after a frame that moved the stick, so
+                // Bow.touching sees the aim (an arrow storm shoots on it); then the command's frame.
                 touching = true;
-                Bow.bow.touching(true);
+                Engine.Step();
+                if (Bow.bow != null)
+                {
+                    Bow.bow.touching(true);
+                }
             }
         }
         else if (command == "release")
@@ -79,7 +86,7 @@ public static class Program
         }
         else if (command != "")
         {
-            Engine.Write("unknown command: " + line.Trim() + " (wait S, press NAME, stick X Y, release, show, quit)");
+            Engine.Write("unknown command: " + string.Join(" ", words) + " (wait S, press NAME, stick X Y, release, show, quit)");
         }
         Engine.Step();
         return !Engine.QuitRequested;

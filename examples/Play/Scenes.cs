@@ -128,7 +128,7 @@ public static class Scenes
             "jokesEng", new[] { "The monsters say hi.", "It was a long night.", "Try aiming at the monsters." });
 
         // The world.
-        var player = Hero(ultimate);
+        Hero(ultimate);
         var darkness = Obj("Darkness").Sprite().With<SmoothLight>("min", 0.9f, "max", 1.1f, "step", 0.02f);
         var bushes = new[] { Obj("Bush1", x: -4, y: -3.8f).Sprite(), Obj("Bush2", x: 5, y: -3.8f).Sprite() };
         Obj("BushEyes").With<BushEyes>("pos", bushes.Select(b => b.transform.position + Vector3.up * 0.3f).ToArray(),
