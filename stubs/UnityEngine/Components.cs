@@ -62,7 +62,7 @@ namespace UnityEngine
     /// </summary>
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        internal Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
         public void SetBool(string name, bool value)
         {
@@ -243,11 +243,15 @@ namespace UnityEngine
             {
                 colliders[i].Bounds(out mins[i], out maxs[i]);
             }
-            for (int i = 0; i < colliders.Count; i++)
+            // Sweep along x: only boxes whose x ranges meet are compared.
+            int[] order = Enumerable.Range(0, colliders.Count).OrderBy(k => mins[k].x).ToArray();
+            for (int a = 0; a < order.Length; a++)
             {
-                for (int j = i + 1; j < colliders.Count; j++)
+                int i = order[a];
+                for (int b = a + 1; b < order.Length && mins[order[b]].x <= maxs[i].x; b++)
                 {
-                    if (colliders[i].gameObject != colliders[j].gameObject && mins[i].x <= maxs[j].x && mins[j].x <= maxs[i].x && mins[i].y <= maxs[j].y && mins[j].y <= maxs[i].y)
+                    int j = order[b];
+                    if (colliders[i].gameObject != colliders[j].gameObject && mins[i].y <= maxs[j].y && mins[j].y <= maxs[i].y)
                     {
                         now.Add((colliders[i], colliders[j]));
                     }

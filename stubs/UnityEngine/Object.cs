@@ -245,6 +245,10 @@ namespace UnityEngine
             {
                 behaviour.ResetState();
             }
+            else if (copy is Animator animator)
+            {
+                animator.bools = new Dictionary<string, bool>(animator.bools);
+            }
             target.Attach(copy);
             return copy;
         }
