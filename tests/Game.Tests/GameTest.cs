@@ -17,6 +17,8 @@ public abstract class GameTest
         Engine.Reset();
         Engine.Output = Lines.Add;
         Scenes.Register();
+        // The only game static that no scene resets; some tests set it.
+        PlayerController.Immortality = false;
     }
 
     /// <summary>

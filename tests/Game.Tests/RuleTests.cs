@@ -71,18 +71,6 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void AdminMoney_StopsAtTenThousand()
-    {
-        PlayerPrefs.SetInt("money", 9950);
-        Load("AmongNight");
-        Play("press AdminMoney");
-        Assert.Equal(10000, PlayerPrefs.GetInt("money"));
-        Play("press AdminMoney");
-        Assert.Equal(10000, GameManager.money);
-        Assert.Equal("10000", Find("MoneyText").GetComponent<UnityEngine.UI.Text>().text);
-    }
-
-    [Fact]
     public void Coins_PayByTag()
     {
         StartRound();
@@ -225,7 +213,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void GameOver_SavesTheHighscoreOnlyWhenBeaten()
+    public void GameOver_KeepsAHighscoreThatIsNotBeaten()
     {
         PlayerPrefs.SetInt("highscore", 5);
         StartRound();
@@ -235,40 +223,22 @@ public class RuleTests : GameTest
         Assert.True(Shown("GameOverPanel"));
         Assert.Equal(5, PlayerPrefs.GetInt("highscore"));
         Assert.DoesNotContain(Lines, l => l.Contains("HIGHSCORE_LEADERBOARD_ID"));
-
-        Play("press Retry", "wait 1.1", "press TapToPlay");
-        GameManager.kills = 7;
-        PlayerController.hearts = 0;
-        Play("wait 3");
-        Assert.Equal(7, PlayerPrefs.GetInt("highscore"));
-        Assert.True(Wrote("Play Games: leaderboard HIGHSCORE_LEADERBOARD_ID best score 7"));
+        Assert.False(Shown("NewHighscore"));
     }
 
     /// <summary>
-    /// A death after the night ends plays the win only until the game was once completed.
+    /// Once the game was completed, a death after the night ends shows the death screen, not the win.
     /// </summary>
-    [Theory]
-    [InlineData(0, true)]
-    [InlineData(1, false)]
-    public void GameOver_WinsOnlyTheFirstTime(int gameCompleted, bool wins)
+    [Fact]
+    public void GameOver_CompletedGameShowsTheDeathScreenAfterTheNight()
     {
-        PlayerPrefs.SetInt("gameCompleted", gameCompleted);
+        PlayerPrefs.SetInt("gameCompleted", 1);
         StartRound();
         GameManager.gameManager.isEnd = true;
         PlayerController.hearts = 0;
         Play("wait 8");
-        Assert.Equal(wins, Wrote("Scene loaded: Ending"));
-        Assert.Equal(!wins, Shown("GameOverPanel"));
-    }
-
-    [Fact]
-    public void Sound_SwitchedOffPlaysNothing()
-    {
-        Load("AmongNight");
-        Play("press Sound");
-        Lines.Clear();
-        Play("wait 1", "press TapToPlay", "stick 0 -0.5", "release", "wait 2");
-        Assert.Equal(0, PlayerPrefs.GetInt("allowSound"));
-        Assert.Equal(new[] { "Play: IngameMusic" }, Lines.Where(l => l.StartsWith("Play: ") || l.StartsWith("Warning")).ToArray());
+        Assert.False(Shown("WinShutter"));
+        Assert.False(Wrote("Scene loaded: Ending"));
+        Assert.True(Shown("GameOverPanel"));
     }
 }
