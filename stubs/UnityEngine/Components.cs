@@ -43,11 +43,6 @@ namespace UnityEngine
         {
             positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index)
-        {
-            return positions[index];
-        }
     }
 
     public class TextMesh : Component
@@ -81,17 +76,16 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
             Engine.Write("Play: " + (clip == null ? "(no clip)" : clip.name));
         }
 
+        /// <summary>
+        /// Nothing sounds here, so there is nothing to stop.
+        /// </summary>
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 

@@ -276,9 +276,9 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Seeds the generator (Unity's Random.InitState); the host starts each run from a known seed.
+        /// Seeds the generator; Engine.Reset starts each run from a known seed.
         /// </summary>
-        public static void InitState(int seed)
+        internal static void InitState(int seed)
         {
             generator = new System.Random(seed);
         }

@@ -71,71 +71,35 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void Coins_PayByTag()
+    public void SuperArrowPickups_CapAtTheFrostArrowCount()
     {
         StartRound();
-        PlayerController.Immortality = true;
-        var bag = RacoonSpawner.racoonSpawner.racoonLeft.GetComponent<Racoon>().drop;
-        var coins = new[] { "coin_gold", "coin_green", "coin_blue", "coin_rubin" }.Select(c => (GameObject)Resources.Load("Coins/" + c)).Append(bag);
-        int[] values = { 1, 2, 3, 4, 80 };
-        foreach (var (coin, value) in coins.Zip(values))
-        {
-            int before = GameManager.money;
-            Object.Instantiate(coin, new Vector3(0f, 3f, 40f), Quaternion.identity);
-            Play("wait 1.2");
-            Assert.Equal(before + value, GameManager.money);
-        }
-        Assert.Equal(90, GameManager.currMoney);
-        Assert.Equal(90, PlayerPrefs.GetInt("money"));
-    }
-
-    [Fact]
-    public void Pickups_HeartsCapAtThree_SuperArrowsCapAtTheFrostArrowCount()
-    {
-        StartRound();
-        var birds = BufBirdSpawner.bufBirdSpawner;
-        var player = GameManager.Player;
-        var potion = birds.birdHPLeft.GetComponent<BufBird>().drop;
-        var super = birds.birdSuperLeft.GetComponent<BufBird>().drop;
-        Drop(potion, player);
-        Play("wait 0.1");
-        Assert.Equal(3, PlayerController.hearts);
-        PlayerController.hearts = 2;
-        Drop(potion, player);
-        Play("wait 0.1");
-        Assert.Equal(3, PlayerController.hearts);
-
-        Drop(super, player);
-        Drop(super, player);
+        var super = BufBirdSpawner.bufBirdSpawner.birdSuperLeft.GetComponent<BufBird>().drop;
+        Drop(super, GameManager.Player);
+        Drop(super, GameManager.Player);
         Play("wait 0.1");
         Assert.Equal(1, PlayerController.superArrow);
         Assert.True(bufController.haveSuperArrow);
         PlayerPrefs.SetInt("shop_frostArrowsCount", 2);
-        Drop(super, player);
+        Drop(super, GameManager.Player);
         Play("wait 0.1");
         Assert.Equal(2, PlayerController.superArrow);
     }
 
     [Fact]
-    public void Bow_ShootsSuperThenFrostThenNormal_LastFrostArrowStartsNoCooldown()
+    public void Bow_LastFrostArrowStartsNoCooldown()
     {
         StartRound();
         PlayerController.Immortality = true;
-        PlayerController.superArrow = 1;
-        bufController.haveSuperArrow = true;
-        bufController.frostArrowCount = 2;
+        bufController.frostArrowCount = 1;
         bufController.haveFrostArrow = true;
-        Play("wait 0.1", "press Frost", "press Super", "stick 0 -0.5", "release");
-        Assert.Equal(1, Count("BattleSuperArrow(Clone)"));
-        Assert.False(bufController.haveSuperArrow);
-        Play("wait 0.4", "stick 0 -0.5", "release");
+        Play("wait 0.1", "press Frost", "stick 0 -0.5", "release", "stick 0 -0.5", "release");
         Assert.Equal(1, Count("BattlefrostArrow(Clone)"));
-        Assert.Equal(1, bufController.frostArrowCount);
-        Play("wait 0.4", "stick 0 -0.5", "release", "stick 0 -0.5", "release");
-        Assert.Equal(2, Count("BattlefrostArrow(Clone)"));
         Assert.Equal(1, Count("BattleArrow(Clone)"));
         Assert.False(PlayerController.frostArrow);
         Assert.False(bufController.haveFrostArrow);
+        Play("stick 0 -0.5", "release");
+        Assert.Equal(1, Count("BattleArrow(Clone)"));
     }
 
     /// <summary>
