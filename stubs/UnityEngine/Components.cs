@@ -213,7 +213,8 @@ namespace UnityEngine
             return list;
         }
 
-        static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        static readonly List<(Collider2D, Collider2D)> touching = new List<(Collider2D, Collider2D)>();
+        static readonly HashSet<(Collider2D, Collider2D)> touchingSet = new HashSet<(Collider2D, Collider2D)>();
 
         /// <summary>
         /// Moves every body by its velocity, then sends OnTriggerEnter2D / OnTriggerExit2D to the
@@ -230,7 +231,7 @@ namespace UnityEngine
                 }
             }
             List<Collider2D> colliders = Colliders();
-            HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
+            List<(Collider2D, Collider2D)> now = new List<(Collider2D, Collider2D)>();
             Vector2[] mins = new Vector2[colliders.Count];
             Vector2[] maxs = new Vector2[colliders.Count];
             for (int i = 0; i < colliders.Count; i++)
@@ -251,11 +252,14 @@ namespace UnityEngine
                     }
                 }
             }
+            // Lists keep the messages in a repeatable order; the sets answer "already touching?".
+            HashSet<(Collider2D, Collider2D)> nowSet = new HashSet<(Collider2D, Collider2D)>(now);
             foreach ((Collider2D a, Collider2D b) in touching.ToList())
             {
-                if (!now.Contains((a, b)) && !now.Contains((b, a)))
+                if (!nowSet.Contains((a, b)) && !nowSet.Contains((b, a)))
                 {
                     touching.Remove((a, b));
+                    touchingSet.Remove((a, b));
                     if (!a.IsDead && !b.IsDead)
                     {
                         Notify(a, b, "OnTriggerExit2D");
@@ -264,9 +268,10 @@ namespace UnityEngine
             }
             foreach ((Collider2D a, Collider2D b) in now)
             {
-                if (!touching.Contains((a, b)) && !touching.Contains((b, a)))
+                if (!touchingSet.Contains((a, b)) && !touchingSet.Contains((b, a)))
                 {
                     touching.Add((a, b));
+                    touchingSet.Add((a, b));
                     Notify(a, b, "OnTriggerEnter2D");
                 }
             }
@@ -275,6 +280,7 @@ namespace UnityEngine
         internal static void Clear()
         {
             touching.Clear();
+            touchingSet.Clear();
         }
 
         static void Notify(Collider2D a, Collider2D b, string message)
