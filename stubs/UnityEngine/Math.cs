@@ -65,9 +65,9 @@ namespace UnityEngine
         }
 
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
-        public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
+        internal static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-        public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
+        internal static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
@@ -80,14 +80,14 @@ namespace UnityEngine
             }
         }
 
-        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+        internal static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 
-        public static Vector3 Cross(Vector3 a, Vector3 b)
+        internal static Vector3 Cross(Vector3 a, Vector3 b)
         {
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         }
 
-        public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+        internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
         public static float Angle(Vector3 from, Vector3 to)
         {
@@ -177,12 +177,12 @@ namespace UnityEngine
             return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
         }
 
-        public static Quaternion Euler(Vector3 euler)
+        internal static Quaternion Euler(Vector3 euler)
         {
             return Euler(euler.x, euler.y, euler.z);
         }
 
-        public static Quaternion Inverse(Quaternion q)
+        internal static Quaternion Inverse(Quaternion q)
         {
             return new Quaternion(-q.x, -q.y, -q.z, q.w);
         }
@@ -249,11 +249,11 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float Rad2Deg = 57.29578f;
-        public const float Deg2Rad = 0.017453292f;
+        internal const float Deg2Rad = 0.017453292f;
 
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-        public static float Clamp01(float value) { return Math.Clamp(value, 0f, 1f); }
+        internal static float Clamp01(float value) { return Math.Clamp(value, 0f, 1f); }
     }
 
     /// <summary>

@@ -386,7 +386,7 @@ namespace UnityEngine
             }
         }
 
-        public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+        internal Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
         public Vector3 position
         {
@@ -400,7 +400,7 @@ namespace UnityEngine
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
-        public Vector3 lossyScale { get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); } }
+        internal Vector3 lossyScale { get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); } }
         public Vector3 right { get { return rotation * Vector3.right; } }
 
         public void Rotate(Vector3 eulers)
