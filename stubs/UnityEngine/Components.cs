@@ -112,7 +112,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float mass = 1f;
+        internal float mass = 1f;
 
         /// <summary>
         /// A force acts for one physics step: velocity grows by force / mass times the step.
@@ -143,10 +143,6 @@ namespace UnityEngine
     }
 
     public class BoxCollider2D : Collider2D
-    {
-    }
-
-    public class CircleCollider2D : Collider2D
     {
     }
 

@@ -114,7 +114,7 @@ namespace GoogleMobileAds.Api
             Debug.Log("Rewarded video ad shown: " + adUnitId);
             if (OnAdRewarded != null)
             {
-                OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
+                OnAdRewarded(this, new Reward());
             }
             if (OnAdClosed != null)
             {
