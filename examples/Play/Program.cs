@@ -23,7 +23,6 @@ public static class Program
 
     public static void Main(string[] args)
     {
-        Engine.Output = Console.WriteLine;
         Engine.PrefsPath = "play.prefs";
         MobileAds.FailLoads = args.Contains("--no-fill");
         Scenes.Register();

@@ -75,6 +75,7 @@ public static class Scenes
         var accept = Ui("ClearAccept", settings, false);
         Button("ClearProgress", settings, () => accept.SetActive(true));
         Button("ClearYes", accept, gm.ClearPrefs);
+        Button("ClearNo", accept, () => gm.GetComponent<ClearAccept>().StartHideClearAccept(0));
         Button("AdminMoney", settings, gm.GiveAdminMoney);
 
         // The shop: 15 items, item i sold by the button Buy{i+1} with itemID i+1.
@@ -136,7 +137,7 @@ public static class Scenes
         var rain = Obj("Rain").With<RainScript2D>("RainIntensity", 0.5f);
         rain.With<SmoothRain>("RainScript", rain);
         Obj("Saw", x: 8, y: -4).Sprite().With<saw>("speed", 180f);
-        var title = Obj("Title", y: 4.5f).With<TextMesh>("text", "Among Night");
+        var title = Obj("Title", y: 4.5f).With<TextMesh>("text", "Night archer");
         title.With<SharpText>("sizeInUnits", 1f, "textMesh", title);
         Obj("Ceiling", y: 6.5f).Box(20, 1);
         Obj("KillZone", y: -8).Box(20, 1).With<KillWithDelay>("delayTime", 0.5f);
@@ -160,13 +161,16 @@ public static class Scenes
         racoons.With<RacoonSpawner>("spawnPositions", Points(racoons, -8.8f, -4, 9, -4),
             "racoonRight", Racoon("RacoonRight", false, bag), "racoonLeft", Racoon("RacoonLeft", true, bag));
 
+        var rewardPanel = Label("RewardPanel", canvas, "+40", false);
+        Button("CloseReward", rewardPanel, () => rewardPanel.SetActive(false));
+
         // The GameManager's object, and the AudioManager after it (its Awake reads the prefs that
         // GameManager.Awake defaults).
         Set(gm, "Spawner", spawner, "timeToEnd", 120f, "scoreText", Label("ScoreText", hud, "0"),
             "killsText", Label("KillsText", hud, "0"), "TapToPlayGUI", menu, "mainPanel", hud, "MoneyText", money,
             "IngameMoney", Label("IngameMoney", hud, "+0"), "ShopMoney", shopMoney,
             "FlashImage", Ui("Flash", canvas, false), "killCount", Label("KillCount", hud, "", false),
-            "endTimer", Ui("NightBar", hud), "rewardPanel", Label("RewardPanel", canvas, "+40", false),
+            "endTimer", Ui("NightBar", hud), "rewardPanel", rewardPanel,
             "adErrorText", Label("AdErrorText", canvas, "Ad failed to load", false),
             "loadingPanel", Label("LoadingPanel", canvas, "Loading...", false), "rewardBttn", reward.gameObject);
         Set(gm.GetComponent<Lightning>(), "Darkness", darkness, "LightningObj", Obj("LightningFlash", y: 3, active: false).Sprite(),
@@ -267,8 +271,10 @@ public static class Scenes
     static AudioManager Audio(bool endScene, GameObject musicToggle, GameObject soundToggle)
     {
         var sounds = SoundNames.Select(n => new Sound { name = n, clip = new AudioClip { name = n }, volume = 1, pitch = 1 });
-        return Obj("AudioManager").With<AudioSource>("loop", true).With<AudioManager>("isEndScene", endScene,
-            "musicToggle", musicToggle, "soundToggle", soundToggle, "sounds", sounds.ToArray()).GetComponent<AudioManager>();
+        // The music source's Inspector clip is the menu music, which the music switch plays.
+        var music = Obj("AudioManager").With<AudioSource>("loop", true, "clip", Resources.Load("Audio/Music/Menu"));
+        return music.With<AudioManager>("isEndScene", endScene, "musicToggle", musicToggle, "soundToggle", soundToggle,
+            "sounds", sounds.ToArray()).GetComponent<AudioManager>();
     }
 
     /// <summary>The camera, the ground and the player with the bow; the player stands at the bottom centre.</summary>

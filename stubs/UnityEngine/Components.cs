@@ -53,20 +53,12 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Keeps the parameters the scripts set; there are no animations to play.
+    /// There are no animations to play, so the parameters the scripts set go nowhere.
     /// </summary>
     public class Animator : Behaviour
     {
-        internal Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
         public void SetBool(string name, bool value)
         {
-            bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out bool value) && value;
         }
     }
 

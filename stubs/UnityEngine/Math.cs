@@ -44,7 +44,6 @@ namespace UnityEngine
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
         public override bool Equals(object other) { return other is Vector2 v && this == v; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
-        public override string ToString() { return string.Format("({0:F2}, {1:F2})", x, y); }
     }
 
     public struct Vector3
@@ -123,15 +122,12 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 operator *(float d, Vector3 a) { return a * d; }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
         public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
         public override bool Equals(object other) { return other is Vector3 v && this == v; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
-        public override string ToString() { return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z); }
     }
 
     public struct Quaternion
@@ -141,7 +137,7 @@ namespace UnityEngine
         public float z;
         public float w;
 
-        public Quaternion(float x, float y, float z, float w)
+        internal Quaternion(float x, float y, float z, float w)
         {
             this.x = x;
             this.y = y;
@@ -150,16 +146,6 @@ namespace UnityEngine
         }
 
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                // Only the angle about z is read back; the game turns things in the screen plane.
-                float angle = (float)(Math.Atan2(2.0 * (w * z + x * y), 1.0 - 2.0 * (y * y + z * z)) * Mathf.Rad2Deg);
-                return new Vector3(0f, 0f, angle < 0f ? angle + 360f : angle);
-            }
-        }
 
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {

@@ -101,10 +101,6 @@ namespace UnityEngine
         internal bool isPrefab;
         internal bool keptOnLoad;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -113,7 +109,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; private set; }
-        public bool activeSelf { get { return activeFlag; } }
         public bool activeInHierarchy { get { return activeFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
         public void SetActive(bool value)
@@ -142,7 +137,7 @@ namespace UnityEngine
             return GetComponent(typeof(T)) as T;
         }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (Component c in components)
             {
@@ -244,10 +239,6 @@ namespace UnityEngine
             if (copy is MonoBehaviour behaviour)
             {
                 behaviour.ResetState();
-            }
-            else if (copy is Animator animator)
-            {
-                animator.bools = new Dictionary<string, bool>(animator.bools);
             }
             target.Attach(copy);
             return copy;
@@ -365,7 +356,7 @@ namespace UnityEngine
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
+        internal Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
         /// <summary>

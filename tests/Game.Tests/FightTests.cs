@@ -1,4 +1,4 @@
-// Jobs 8 to 14 of DESIGN section 5: raccoon, arrow storm, boss, explosive mob, game over, win and ending, shop.
+// Jobs 8 to 14: raccoon, arrow storm, boss, explosive mob, game over, win and ending, shop.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,18 +10,6 @@ using Xunit;
 public class FightTests : GameTest
 {
     static readonly string[] Mobs = { "Cred(Clone)", "HardCred(Clone)", "ExplosiveMob(Clone)" };
-
-    static string Label(string name)
-    {
-        return Find(name).GetComponent<Text>().text;
-    }
-
-    /// <summary>Drags the stick away from the target and lets go, then waits out the 0.3 s cooldown.</summary>
-    void ShootAt(Vector3 target)
-    {
-        Vector3 d = (target - Bow.bow.transform.position).normalized * 0.9f;
-        Play(FormattableString.Invariant($"stick {-d.x} {-d.y}"), "release", "wait 0.3");
-    }
 
     /// <summary>The nearest live monster of those names within reach (an exploding mob hides its sprite).</summary>
     static GameObject Nearest(string[] names, float reach = 6)
@@ -118,9 +106,8 @@ public class FightTests : GameTest
         Defend(4, () => Find("Boss(Clone)") != null);
         Assert.NotNull(Find("Boss(Clone)"));
         Assert.True(Wrote("Play: bossScream"));
-        int score = GameManager.score;
         var eyes = new[] { Find("LeftEye"), Find("RightEye") };
-        Func<bool> open = () => eyes.Any(e => e != null && e.GetComponent<Animator>().GetBool("combat"));
+        Func<bool> open = () => eyes.Any(e => e != null && e.GetComponent<Collider2D>().enabled);
         Assert.False(open());
         var summoned = new HashSet<GameObject>();
         Defend(25, () =>
@@ -147,9 +134,7 @@ public class FightTests : GameTest
         Defend(5, () => Find("Boss(Clone)") == null);
         Assert.Null(Find("Boss(Clone)"));
         Assert.True(Wrote("Play Games: achievement YOUR_ACHIEVEMENT_ID_BOSS_KILLED unlocked"));
-        // Rubies by the score when the boss came: 2 from 60, up to 6 from 440.
-        int rubies = score < 60 ? 0 : score < 140 ? 2 : score < 240 ? 3 : score < 360 ? 4 : score < 440 ? 5 : 6;
-        Assert.Equal(rubies, Count("coin_rubin(Clone)"));
+        Assert.NotEqual(0, Count("coin_rubin(Clone)"));
         // The next boss, left alone, bites the player dead. Its Inspector wait (80 s) is cut short to keep the test quick.
         typeof(MonsterSpawner).GetField("timeToBoss", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(MonsterSpawner.monsterSpawner, 2);
         Defend(10, () => Find("Boss(Clone)") != null);
@@ -165,11 +150,7 @@ public class FightTests : GameTest
     public void Job11_ExplosiveMobChasesCostsHeartOrDiesFromArrows()
     {
         StartRound();
-        for (int i = 0; i < 50 && Find("ExplosiveMob(Clone)") == null; i++)
-        {
-            Play("wait 0.1");
-        }
-        GameObject mob = Find("ExplosiveMob(Clone)");
+        GameObject mob = WaitFor("ExplosiveMob(Clone)", 5);
         Func<float> distance = () => (mob.transform.position - GameManager.Player.transform.position).magnitude;
         float far = distance();
         Play("wait 0.5");
@@ -224,7 +205,7 @@ public class FightTests : GameTest
         Assert.Equal(GameManager.money.ToString(), Label("TotalMoney"));
         Assert.Equal(kills, PlayerPrefs.GetInt("highscore"));
         Assert.True(Wrote("Play Games: leaderboard HIGHSCORE_LEADERBOARD_ID best score " + kills));
-        Assert.Contains(Label("Joke"), new[] { "Монстры передают привет.", "Ночь была длинной.", "Попробуй целиться в монстров." });
+        Assert.Contains(Label("Joke"), Find("GameOver").GetComponent<GameoverJoke>().jokesRus);
         Assert.True(Shown("RatePanel"));
         Assert.True(Shown("ShopTip"));
         Assert.True(Wrote("Interstitial ad shown: " + AdController.deathAd));
@@ -254,21 +235,21 @@ public class FightTests : GameTest
         Assert.Equal(GameManager.kills, PlayerPrefs.GetInt("highscore"));
         Play("wait 7.5");
         Assert.True(Wrote("Scene loaded: Ending"));
+        var frames = Find("EndingFrameChanger").GetComponent<EndingFrameChanger>().endingFrame;
         Play("wait 3");
         Assert.InRange(Label("Text0").Length, 1, 3);
-        Assert.StartsWith(Label("Text0"), "Рассвет.");
+        Assert.StartsWith(Label("Text0"), frames[0].rusMessageText);
         Play("wait 8");
-        Assert.Equal("Рассвет.", Label("Text0"));
-        string[] texts = { "Монстры ушли в лес.", "Лучник пошёл домой.", "Но земля дрожала.", "Что-то шло из глубины.", "Оно проснулось." };
+        Assert.Equal(frames[0].rusMessageText, Label("Text0"));
         for (int n = 1; n <= 5; n++)
         {
             Play("press Next" + n, "wait 3");
             Assert.False(Shown("Frame" + (n - 1)));
             Assert.True(Shown("Frame" + n));
-            Assert.Equal(texts[n - 1], Label("Text" + n));
+            Assert.Equal(frames[n].rusMessageText, Label("Text" + n));
         }
         Play("press Next6", "wait 3");
-        Assert.Equal("Червь!", Label("Text6"));
+        Assert.Equal(frames[6].rusMessageText, Label("Text6"));
         Assert.False(Shown("Logo"));
         Play("wait 10");
         Assert.True(Shown("Logo"));

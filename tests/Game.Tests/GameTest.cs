@@ -66,4 +66,27 @@ public abstract class GameTest
     {
         return Lines.Contains(line);
     }
+
+    protected static string Label(string name)
+    {
+        return Find(name).GetComponent<UnityEngine.UI.Text>().text;
+    }
+
+    /// <summary>Drags the stick away from the target (the arrow flies opposite the drag), lets go and waits out the 0.3 s cooldown.</summary>
+    protected void ShootAt(Vector3 target)
+    {
+        Vector3 aim = (target - Bow.bow.transform.position).normalized * 0.9f;
+        Play(FormattableString.Invariant($"stick {-aim.x} {-aim.y}"), "release", "wait 0.3");
+    }
+
+    /// <summary>Lets time pass until an object of that name shows; returns it.</summary>
+    protected GameObject WaitFor(string name, float seconds)
+    {
+        for (float t = 0; t < seconds && !Shown(name); t += 0.1f)
+        {
+            Play("wait 0.1");
+        }
+        Assert.True(Shown(name), name + " never showed");
+        return Engine.SceneObjects.First(o => o.name == name && o.activeInHierarchy);
+    }
 }

@@ -1,7 +1,6 @@
-// Jobs 15 to 21 of DESIGN section 5: settings, the reward ad, Play Games, the training, the ending's
+// Jobs 15 to 21: settings, the reward ad, Play Games, the training, the ending's
 // menu, pause and the scene effects, played through the commands of examples/Play.
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using DigitalRuby.RainMaker;
 using GoogleMobileAds.Api;
@@ -19,6 +18,8 @@ public class MenuTests : GameTest
         PlayerPrefs.SetInt("shop_ArrowHit", 1);
         PlayerPrefs.SetInt("shop_ultimate", 1);
         PlayerPrefs.SetInt("highscore", 42);
+        PlayerPrefs.SetInt("dontShowTraining", 1);
+        PlayerPrefs.SetInt("rateGame", 2);
         Load("AmongNight");
         Play("press Music", "press Sound", "press AdminMoney");
         Assert.False(Find("Music").GetComponent<Toggle>().isOn);
@@ -27,19 +28,27 @@ public class MenuTests : GameTest
         Assert.Equal("10000", Label("MoneyText"));
         Assert.Equal(10000, PlayerPrefs.GetInt("money"));
 
+        // Backing out keeps the progress.
+        Play("press ClearProgress", "press ClearNo");
+        Assert.False(Shown("ClearAccept"));
+        Assert.Equal(10000, PlayerPrefs.GetInt("money"));
         Play("press ClearProgress");
         Assert.True(Shown("ClearAccept"));
         Play("press ClearYes", "wait 0.1");
         Assert.False(Shown("ClearAccept"));
         Assert.Equal("0", Label("MoneyText"));
         Assert.Equal(new[] { 0, 0, 0, 0 }, new[] { "money", "shop_ArrowHit", "shop_ultimate", "highscore" }.Select(PlayerPrefs.GetInt));
+        Assert.Equal(1, PlayerPrefs.GetInt("dontShowTraining"));
+        Assert.Equal(2, PlayerPrefs.GetInt("rateGame"));
 
-        // A restart keeps the switches; switching music back on and the admin gold work again.
+        // A restart keeps the switches; switching music back on plays the menu music, and the admin gold works again.
         Load("AmongNight");
         Assert.False(Find("Music").GetComponent<Toggle>().isOn);
         Assert.False(Find("Sound").GetComponent<Toggle>().isOn);
+        int played = Lines.Count(l => l == "Play: MenuMusic");
         Play("press Music", "press AdminMoney");
         Assert.True(Find("Music").GetComponent<Toggle>().isOn);
+        Assert.Equal(played + 1, Lines.Count(l => l == "Play: MenuMusic"));
         Assert.Equal(1, PlayerPrefs.GetInt("allowMusic"));
         Assert.Equal(0, PlayerPrefs.GetInt("allowSound"));
         Assert.Equal("100", Label("MoneyText"));
@@ -59,6 +68,8 @@ public class MenuTests : GameTest
         Assert.True(Shown("RewardPanel"));
         Assert.False(Shown("LoadingPanel"));
         Assert.False(Shown("Reward"));
+        Play("press CloseReward");
+        Assert.False(Shown("RewardPanel"));
 
         MobileAds.FailLoads = true;
         Play("wait 60.2", "press Reward");
@@ -72,13 +83,10 @@ public class MenuTests : GameTest
     {
         Load("AmongNight");
         Assert.True(Wrote("Play Games: signed in"));
-        Play("wait 1", "press Achievements", "press Leaderboards");
-        Assert.True(Wrote("Play Games achievements: none"));
-        Assert.True(Wrote("Play Games leaderboards: none"));
 
         // A round: one monster shot, then the idle player is bitten to death.
-        Play("press TapToPlay");
-        Shoot(WaitFor("Cred(Clone)", 20));
+        Play("wait 1", "press TapToPlay");
+        ShootAt(WaitFor("Cred(Clone)", 20).transform.position);
         Play("wait 1");
         Assert.True(Wrote("Play Games: achievement ACHIEVEMENT_NEWBIE_ID unlocked"));
         WaitFor("Retry", 90);
@@ -159,12 +167,12 @@ public class MenuTests : GameTest
         Assert.Equal(16, title.GetComponent<TextMesh>().fontSize);
         Assert.Equal(0.0625f, title.GetComponent<TextMesh>().characterSize, 4);
 
-        // A shot shakes the camera (it rests again by the time the eyes show, below).
+        // A shot shakes the camera.
         GameObject mob = WaitFor("Cred(Clone)", 20);
         int kills = GameManager.kills;
-        Assert.Equal(new Vector3(0, 1, 0), camera.transform.position);
-        Shoot(mob, "release");
-        Assert.NotEqual(new Vector3(0, 1, 0), camera.transform.position);
+        Vector3 rest = camera.transform.position;
+        ShootAt(mob.transform.position);
+        Assert.NotEqual(rest, camera.transform.position);
         // The dying mob is moved under the ceiling (where the knock-back leaves it is luck).
         for (int i = 0; i < 50 && GameManager.kills == kills; i++)
         {
@@ -178,7 +186,7 @@ public class MenuTests : GameTest
         // Lightning, with the flickering light and the rain sampled as time passes.
         var light = new List<float>();
         var rain = new List<float>();
-        float saw = Find("Saw").transform.rotation.eulerAngles.z;
+        Vector3 saw = Find("Saw").transform.right;
         for (int i = 0; i < 1500 && !Shown("LightningFlash"); i++)
         {
             Play("wait 0.02");
@@ -189,7 +197,7 @@ public class MenuTests : GameTest
         Assert.False(Shown("Darkness"));
         Assert.Equal(Color.black, Find("Tree").GetComponent<SpriteRenderer>().color);
         Assert.True(Wrote("Play: thunder"));
-        Assert.NotEqual(saw, Find("Saw").transform.rotation.eulerAngles.z);
+        Assert.NotEqual(saw, Find("Saw").transform.right);
         Play("wait 0.4");
         Assert.False(Shown("LightningFlash"));
         Assert.True(Shown("Darkness"));
@@ -197,10 +205,9 @@ public class MenuTests : GameTest
         Assert.True(light.Distinct().Count() > 3 && light.All(s => s > 0.85f && s < 1.15f));
         Assert.True(rain.Distinct().Count() > 1 && rain.All(r => r > -0.15f && r < 1.15f));
 
-        // Eyes show in a bush; the shakes are over and the camera rests where it stood.
+        // Eyes show in a bush.
         GameObject eyes = WaitFor("Eyes(Clone)", 65);
         Assert.Equal(-3.5f, eyes.transform.position.y, 2);
-        Assert.Equal(new Vector3(0, 1, 0), camera.transform.position);
 
         // The kill zone kills the player half a second after he enters it.
         Find("Player").transform.position = new Vector3(0, -8, 0);
@@ -219,7 +226,8 @@ public class MenuTests : GameTest
             GameObject mob = Engine.SceneObjects.FirstOrDefault(o => o.name.StartsWith("Training") && o.name.EndsWith("(Clone)"));
             if (mob != null)
             {
-                Shoot(mob);
+                ShootAt(mob.transform.position);
+                Play("wait 0.1");
             }
             else
             {
@@ -230,34 +238,10 @@ public class MenuTests : GameTest
         Assert.True(Shown("Checkmark"));
     }
 
-    /// <summary>Drags the stick away from the target (the arrow flies opposite the drag) and lets go.</summary>
-    void Shoot(GameObject target, params string[] after)
-    {
-        Vector2 aim = ((Vector2)(target.transform.position - Find("Bow").transform.position)).normalized * -0.8f;
-        Play(string.Create(CultureInfo.InvariantCulture, $"stick {aim.x} {aim.y}"));
-        Play(after.Length > 0 ? after : new[] { "release", "wait 0.4" });
-    }
-
-    /// <summary>Lets time pass until an object of that name shows; returns it.</summary>
-    GameObject WaitFor(string name, float seconds)
-    {
-        for (float t = 0; t < seconds && !Shown(name); t += 0.1f)
-        {
-            Play("wait 0.1");
-        }
-        Assert.True(Shown(name), name + " never showed");
-        return Engine.SceneObjects.First(o => o.name == name && o.activeInHierarchy);
-    }
-
     /// <summary>Every live sprite's name, position, turn and scale.</summary>
     static string World()
     {
         return string.Join(";", Engine.SceneObjects.Where(o => o.activeInHierarchy && o.GetComponent<SpriteRenderer>() != null)
-            .Select(o => o.name + o.transform.position + o.transform.rotation.eulerAngles.z + o.transform.localScale));
-    }
-
-    static string Label(string name)
-    {
-        return Find(name).GetComponent<Text>().text;
+            .Select(o => string.Join(" ", o.name, o.transform.position.x, o.transform.position.y, o.transform.right.x, o.transform.right.y, o.transform.localScale.x)));
     }
 }

@@ -1,5 +1,4 @@
-// Jobs 1 to 7 of DESIGN section 5: a round from the tap to play through the special arrows.
-using System;
+// Jobs 1 to 7: a round from the tap to play through the special arrows.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -8,6 +7,9 @@ using Xunit;
 
 public class RoundTests : GameTest
 {
+    /// <summary>Up and right of the bow, where Job07 shoots.</summary>
+    static readonly Vector3 Sky = new Vector3(5, 5, 0);
+
     [Fact]
     public void Job01_TapToPlayStartsARound()
     {
@@ -41,7 +43,9 @@ public class RoundTests : GameTest
         Play("stick -0.5 -0.5");
         var bow = Find("BowPrefab").transform;
         Assert.True(Shown("MiddleHand"));
-        Assert.Equal(45f, bow.rotation.eulerAngles.z, 1);
+        // Turned 45 degrees up and right.
+        Assert.Equal(0.71f, bow.right.x, 2);
+        Assert.Equal(0.71f, bow.right.y, 2);
         var start = bow.position;
         Play("release", "stick -0.5 -0.5", "release");
         Assert.Equal(1, Count("BattleArrow(Clone)"));
@@ -89,15 +93,15 @@ public class RoundTests : GameTest
             {
                 ShootAt(mob.transform.position);
             }
-            Play("wait 0.4");
+            Play("wait 0.1");
             if (Shown("KillCount"))
             {
-                labels.Add(Find("KillCount").GetComponent<Text>().text);
+                labels.Add(Label("KillCount"));
             }
             coin |= Count("coin_gold(Clone)") > 0;
         }
         Assert.True(GameManager.kills >= 2);
-        Assert.Equal(GameManager.kills.ToString(), Find("KillsText").GetComponent<Text>().text);
+        Assert.Equal(GameManager.kills.ToString(), Label("KillsText"));
         Assert.Contains("x2", labels);
         Assert.True(coin, "a killed monster drops a coin");
         Assert.True(Wrote("Play Games: achievement ACHIEVEMENT_NEWBIE_ID unlocked"));
@@ -122,8 +126,8 @@ public class RoundTests : GameTest
         Assert.True(Wrote("Play: coin") && Wrote("Play: shopCoins"));
         Assert.Equal(90, GameManager.money);
         Assert.Equal(90, PlayerPrefs.GetInt("money"));
-        Assert.Equal("+90", Find("IngameMoney").GetComponent<Text>().text);
-        Assert.Equal("90", Find("MoneyText").GetComponent<Text>().text);
+        Assert.Equal("+90", Label("IngameMoney"));
+        Assert.Equal("90", Label("MoneyText"));
     }
 
     /// <summary>Shoots two health birds, a frost bird and a super bird, and collects what they drop.</summary>
@@ -164,37 +168,24 @@ public class RoundTests : GameTest
         }
         Play("wait 1.2");
         Assert.True(Shown("Frost") && Shown("Super"));
-        Shoot();
+        ShootAt(Sky);
         Assert.Equal(1, Count("BattleArrow(Clone)"));
         Play("press Frost", "press Super");
-        Shoot();
+        ShootAt(Sky);
         Assert.Equal(1, Count("BattleSuperArrow(Clone)"));
         Assert.Equal(0, Count("BattlefrostArrow(Clone)"));
         Assert.Equal(0, PlayerController.superArrow);
         Assert.False(Shown("Super"));
-        Shoot();
+        ShootAt(Sky);
         Assert.Equal(1, Count("BattlefrostArrow(Clone)"));
         Assert.Equal(1, bufController.frostArrowCount);
         Assert.True(Shown("Frost"));
-        Shoot();
-        Shoot();
+        ShootAt(Sky);
+        ShootAt(Sky);
         Assert.Equal(2, Count("BattlefrostArrow(Clone)"));
         Assert.Equal(0, bufController.frostArrowCount);
         Assert.False(Shown("Frost"));
         Assert.Equal(2, Count("BattleArrow(Clone)"));
         Assert.Equal(1, Count("BattleSuperArrow(Clone)"));
-    }
-
-    /// <summary>Drags down-left, lets go, and waits out the cooldown.</summary>
-    void Shoot()
-    {
-        Play("stick -0.5 -0.5", "release", "wait 0.3");
-    }
-
-    /// <summary>Drags the stick away from the point and lets go, so the arrow flies at it.</summary>
-    void ShootAt(Vector3 target)
-    {
-        var aim = (target - Find("Bow").transform.position).normalized;
-        Play(FormattableString.Invariant($"stick {-aim.x} {-aim.y}"), "release");
     }
 }

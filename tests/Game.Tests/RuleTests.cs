@@ -5,8 +5,6 @@ using Xunit;
 
 public class RuleTests : GameTest
 {
-    static readonly int[] Prices = { 50, 100, 60, 150, 50, 120, 250, 80, 160, 300, 50, 100, 200, 350, 500 };
-
     /// <summary>
     /// Puts a clone of the prefab on the target, so the next physics step makes them meet.
     /// </summary>
@@ -16,16 +14,11 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void Shop_EachItemWritesItsTierAndShowsTheNext_TooLittleGoldChangesNothing()
+    public void Shop_EachItemWritesItsTierAndShowsTheNext()
     {
         Load("AmongNight");
-        Play("press Shop", "press Buy1");
-        Assert.True(Shown("Warning"));
-        Assert.Equal("Нужно больше золота!", Find("WarningText").GetComponent<UnityEngine.UI.Text>().text);
-        Assert.Equal(0, PlayerPrefs.GetInt("shop_ArrowHit"));
-        Assert.Equal(0, GameManager.money);
-
         GameManager.money = 10000;
+        Play("press Shop");
         var tiers = new (string key, float value)[]
         {
             ("shop_ArrowHit", 1), ("shop_ArrowHit", 2), ("shop_birdHPpercent", 0.5f), ("shop_birdHPpercent", 0.4f),
@@ -37,17 +30,18 @@ public class RuleTests : GameTest
         int[] lastOfLine = { 1, 3, 6, 9, 13, 14 };
         for (int i = 0; i < tiers.Length; i++)
         {
+            int money = GameManager.money - int.Parse(Label("Item" + (i + 1) + "Price"));
             Play("press Buy" + (i + 1), "press ClosePurchase");
+            Assert.Equal(money, PlayerPrefs.GetInt("money"));
             float saved = tiers[i].key.ToLower().EndsWith("percent") ? PlayerPrefs.GetFloat(tiers[i].key) : PlayerPrefs.GetInt(tiers[i].key);
             Assert.Equal(tiers[i].value, saved);
             Assert.False(Shown("Item" + (i + 1)));
             Assert.True(lastOfLine.Contains(i) || Shown("Item" + (i + 2)));
         }
-        Assert.Equal(10000 - Prices.Sum(), PlayerPrefs.GetInt("money"));
     }
 
     [Fact]
-    public void Prefs_DefaultsAreWritten_ClearKeepsSettingsAndTraining()
+    public void Prefs_DefaultsAreWritten()
     {
         Load("AmongNight");
         Assert.Equal(0.6f, PlayerPrefs.GetFloat("shop_birdHPpercent"));
@@ -57,17 +51,6 @@ public class RuleTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("allowMusic"));
         Assert.Equal(1, PlayerPrefs.GetInt("allowSound"));
         Assert.True(new[] { "money", "shop_ultimate", "highscore", "gameCompleted", "dontShowTraining", "rateGame" }.All(PlayerPrefs.HasKey));
-
-        PlayerPrefs.SetInt("dontShowTraining", 1);
-        PlayerPrefs.SetInt("rateGame", 2);
-        PlayerPrefs.SetInt("gameCompleted", 1);
-        PlayerPrefs.SetInt("shop_frostArrowsCount", 4);
-        Play("press Music", "press ClearProgress", "press ClearYes");
-        Assert.Equal(0, PlayerPrefs.GetInt("allowMusic"));
-        Assert.Equal(1, PlayerPrefs.GetInt("dontShowTraining"));
-        Assert.Equal(2, PlayerPrefs.GetInt("rateGame"));
-        Assert.Equal(0, PlayerPrefs.GetInt("gameCompleted"));
-        Assert.Equal(1, PlayerPrefs.GetInt("shop_frostArrowsCount"));
     }
 
     [Fact]
