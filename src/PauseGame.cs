@@ -15,13 +15,6 @@ public class PauseGame : MonoBehaviour
     public void SwitchPause()
     {
         Pause = !Pause;
-        if (Pause)
-        {
-            Time.timeScale = 0f;
-        }
-        else
-        {
-            Time.timeScale = 1f;
-        }
+        Time.timeScale = Pause ? 0f : 1f;
     }
 }

@@ -321,9 +321,7 @@ public static class Scenes
 
     static GameObject Eye(string name, GameObject boss, float x)
     {
-        var eye = Obj(name, boss, x, -1.6f).Sprite().With<Animator>().With<bossEye>();
-        eye.AddComponent<CapsuleCollider2D>().size = new Vector2(1.2f, 1.2f);
-        return eye;
+        return Obj(name, boss, x, -1.6f).Sprite().With<Animator>().With<bossEye>().With<CapsuleCollider2D>("size", new Vector2(1.2f, 1.2f));
     }
 
     static GameObject Bird(string name, bool left, GameObject drop)

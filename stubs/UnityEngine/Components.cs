@@ -104,14 +104,13 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        internal float mass = 1f;
 
         /// <summary>
-        /// A force acts for one physics step: velocity grows by force / mass times the step.
+        /// A force acts for one physics step on a mass of 1: velocity grows by force times the step.
         /// </summary>
         public void AddForce(Vector2 force)
         {
-            velocity = velocity + force * (Engine.FrameTime / mass);
+            velocity = velocity + force * Engine.FrameTime;
         }
     }
 

@@ -15,7 +15,7 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public static Vector2 zero { get { return new Vector2(0f, 0f); } }
+        internal static Vector2 zero { get { return new Vector2(0f, 0f); } }
         public static Vector2 up { get { return new Vector2(0f, 1f); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 

@@ -51,11 +51,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name;
-        }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -279,7 +274,7 @@ namespace UnityEngine
 
         Coroutine StartCoroutine(IEnumerator routine, string methodName)
         {
-            Coroutine coroutine = new Coroutine { routine = routine, methodName = methodName, owner = this };
+            Coroutine coroutine = new Coroutine { routine = routine, methodName = methodName };
             if (!gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
@@ -344,7 +339,6 @@ namespace UnityEngine
     {
         internal IEnumerator routine;
         internal string methodName;
-        internal MonoBehaviour owner;
         internal bool stopped;
         internal bool finished;
         internal int resumeFrame;

@@ -179,7 +179,7 @@ public class MenuTests : GameTest
             Play("wait 0.02");
         }
         mob.transform.position = new Vector3(mob.transform.position.x > 0 ? -4 : 4, 5.5f, 0);
-        mob.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        mob.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
         Play("wait 1");
         Assert.InRange(Find("BloodOnWall(Clone)").transform.position.y, 6f, 7f);
 

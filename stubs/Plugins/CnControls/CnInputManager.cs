@@ -16,8 +16,7 @@ namespace CnControls
 
         public static float GetAxis(string axisName)
         {
-            float value;
-            axes.TryGetValue(axisName, out value);
+            axes.TryGetValue(axisName, out float value);
             return value;
         }
 

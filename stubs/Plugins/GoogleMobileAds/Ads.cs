@@ -29,10 +29,7 @@ namespace GoogleMobileAds.Api
             Engine.NextFrame(() =>
             {
                 loaded = true;
-                if (OnAdLoaded != null)
-                {
-                    OnAdLoaded(this, EventArgs.Empty);
-                }
+                OnAdLoaded?.Invoke(this, EventArgs.Empty);
             });
         }
 
@@ -89,18 +86,12 @@ namespace GoogleMobileAds.Api
             {
                 if (fail)
                 {
-                    if (OnAdFailedToLoad != null)
-                    {
-                        OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "no fill" });
-                    }
+                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "no fill" });
                     return;
                 }
                 this.adUnitId = adUnitId;
                 loaded = true;
-                if (OnAdLoaded != null)
-                {
-                    OnAdLoaded(this, EventArgs.Empty);
-                }
+                OnAdLoaded?.Invoke(this, EventArgs.Empty);
             });
         }
 
@@ -112,14 +103,8 @@ namespace GoogleMobileAds.Api
             }
             loaded = false;
             Debug.Log("Rewarded video ad shown: " + adUnitId);
-            if (OnAdRewarded != null)
-            {
-                OnAdRewarded(this, new Reward());
-            }
-            if (OnAdClosed != null)
-            {
-                OnAdClosed(this, EventArgs.Empty);
-            }
+            OnAdRewarded?.Invoke(this, new Reward());
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }
 }

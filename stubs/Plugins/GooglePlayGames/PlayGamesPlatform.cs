@@ -45,12 +45,11 @@ namespace GooglePlayGames
             }
         }
 
+        /// <summary>
+        /// Instance makes the platform on first use, and the configuration holds nothing here.
+        /// </summary>
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {
-            if (instance == null)
-            {
-                instance = new PlayGamesPlatform();
-            }
         }
 
         /// <summary>
@@ -78,10 +77,7 @@ namespace GooglePlayGames
                 achievement.unlocked = true;
                 Debug.Log("Play Games: achievement " + achievementID + " " + achievement);
             }
-            if (callback != null)
-            {
-                callback(true);
-            }
+            callback?.Invoke(true);
         }
 
         public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
@@ -92,10 +88,7 @@ namespace GooglePlayGames
                 achievement.steps += steps;
                 Debug.Log("Play Games: achievement " + achievementID + " " + achievement);
             }
-            if (callback != null)
-            {
-                callback(true);
-            }
+            callback?.Invoke(true);
         }
 
         /// <summary>
@@ -109,10 +102,7 @@ namespace GooglePlayGames
                 bestScores[board] = score;
                 Debug.Log("Play Games: leaderboard " + board + " best score " + score);
             }
-            if (callback != null)
-            {
-                callback(true);
-            }
+            callback?.Invoke(true);
         }
 
         public void ShowAchievementsUI()
@@ -174,10 +164,7 @@ namespace GooglePlayGames
                     signedIn = true;
                     Debug.Log("Play Games: signed in");
                 }
-                if (callback != null)
-                {
-                    callback(true);
-                }
+                callback?.Invoke(true);
             }
         }
     }
