@@ -158,6 +158,10 @@ public class Bow : MonoBehaviour
     /// </summary>
     public void touching(bool isTouching)
     {
+        if (!isTouching)
+        {
+            triggering = false;
+        }
         if (canShoot)
         {
             AudioManager.audioManager.PlaySound("triggeringSound");
@@ -206,14 +210,11 @@ public class Bow : MonoBehaviour
                 GameObject frostArrow_ = Instantiate(frostArrow, BowPrefab.transform.position, Quaternion.AngleAxis(teta, Vector3.forward)) as GameObject;
                 frostArrow_.GetComponent<Rigidbody2D>().AddForce(direction * 850);
                 GameManager.MainCamera.SendMessage("StartingShake2", 1);
-        // When the last frost arrow is spent, the return skips clearing direction and starting
-        // KillCD, so that shot starts no cooldown.
         bufController.frostArrowCount--;
                 if (bufController.frostArrowCount <= 0)
                 {   
                     PlayerController.frostArrow = false;
                     bufController.haveFrostArrow = false;
-                    return;
                 }
                 direction = Vector3.zero;
                 StartCoroutine(KillCD());

@@ -64,14 +64,15 @@ public class ExplosiveMob : MonoBehaviour
         float temp = speed;
         speed = NewSpeed;
         yield return new WaitForSeconds(0.3f);
-        speed = temp;
+        speed += temp - NewSpeed;
     }
     IEnumerator Hit()
     {
         GetComponent<SpriteRenderer>().color = new Color(1f, 0.28627450980392155f, 0.28627450980392155f, 1f);
         yield return new WaitForSeconds(.1f);
         GetComponent<SpriteRenderer>().color = new Color(0.4862745098039216f, 0.4862745098039216f, 0.4862745098039216f, 1f);
-        // Each hit halves speed for 0.3 s, then restores the value stored when that hit began.
+        // Each hit halves speed for 0.3 s, then gives back what it took, so overlapping hits end at
+        // the full speed.
         StartCoroutine(DelaySpeed(speed/2));
     }
     
@@ -105,7 +106,7 @@ public class ExplosiveMob : MonoBehaviour
             StartCoroutine(Hit());
             health -= 10;
         }
-        if (col.tag == "Player")
+        if (col.tag == "Player" && Alive)
         {            
             // While Immortality is on, touching the player does nothing and the chase continues.
             // Taking the last heart does not shake the camera.
@@ -113,7 +114,6 @@ public class ExplosiveMob : MonoBehaviour
             {
                 PlayerController.hearts--;
                 Alive = false;
-                GameManager.MainCamera.SendMessage("StartingShake", 0.6f);
                 GameManager.MainCamera.SendMessage("StartingShake", 0.6f);
                 StartCoroutine(Death());
             }

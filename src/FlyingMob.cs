@@ -18,6 +18,7 @@ public class FlyingMob : MonoBehaviour
     [SerializeField] private bool goToTarget = false;
     [SerializeField] private bool OnTarget;
     private bool Alive;
+    private bool isBiting;
     private Vector3 direction = Vector3.zero;
     public bool dropCoin = true;
     void Start()
@@ -73,7 +74,6 @@ public class FlyingMob : MonoBehaviour
                 AudioManager.audioManager.PlaySound("monsterDeath3");
                 break;
         }
-        AudioManager.audioManager.PlaySound("monsterDeath");
         StopCoroutine("startBite");
         PlayerController.killsInARow++;
         GameManager.gameManager.StartShowKillsCount();
@@ -170,6 +170,7 @@ public class FlyingMob : MonoBehaviour
     /// </summary>
     IEnumerator startBite()
     {
+        isBiting = true;
         float speedSave = speed;
         speed = 0;
         while (Alive && !OnTarget)
@@ -209,6 +210,7 @@ public class FlyingMob : MonoBehaviour
             gameObject.GetComponent<Animator>().SetBool("bite", false);
         }
         speed = speedSave;
+        isBiting = false;
     }
 
     void FindTargetDirection()
@@ -271,9 +273,13 @@ public class FlyingMob : MonoBehaviour
         }
         if (col.tag == "Player")
         {
-            // OnTarget here means "not touching the player".
+            // OnTarget here means "not touching the player". A bite loop that is still waiting
+            // goes on biting, so no second one starts.
             OnTarget = false;
-            StartCoroutine(startBite());
+            if (!isBiting)
+            {
+                StartCoroutine("startBite");
+            }
         }
     }
 

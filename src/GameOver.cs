@@ -22,6 +22,7 @@ public class GameOver : MonoBehaviour
     bool isEarnedMoneySetting;
     bool isEndActionStarted;
     bool isDeathScreenShown;
+    bool isNewHighscore;
 
     // Start is called before the first frame update
     void Start()
@@ -75,6 +76,7 @@ public class GameOver : MonoBehaviour
                         PlayGames.instance.AddScoreToLeaderboard("HIGHSCORE_LEADERBOARD_ID", GameManager.kills);
                         PlayerPrefs.SetInt("highscore", GameManager.kills);
                         PlayerPrefs.Save();
+                        isNewHighscore = true;
                     }
                     isDeathScreenShown = true;
                     StartCoroutine(DeathScreen());
@@ -87,6 +89,7 @@ public class GameOver : MonoBehaviour
                     PlayGames.instance.AddScoreToLeaderboard("HIGHSCORE_LEADERBOARD_ID", GameManager.kills);
                     PlayerPrefs.SetInt("highscore", GameManager.kills);
                     PlayerPrefs.Save();
+                    isNewHighscore = true;
                 }
                 isDeathScreenShown = true;
                 StartCoroutine(DeathScreen());
@@ -186,9 +189,8 @@ public class GameOver : MonoBehaviour
             // Checked after the wait, so zero kills still costs one tick before the loop ends.
             if (score == GameManager.kills) break;
         }
-        // By now the highscore was usually saved in Update already, so this branch and its banner
-        // run only when the kill count beat the stored value here.
-        if(PlayerPrefs.GetInt("highscore") < GameManager.kills)
+        // Update has usually saved the beaten highscore already; the banner shows either way.
+        if(isNewHighscore || PlayerPrefs.GetInt("highscore") < GameManager.kills)
         {
             PlayGames.instance.AddScoreToLeaderboard("HIGHSCORE_LEADERBOARD_ID", GameManager.kills);
             highscoreText.SetActive(true);

@@ -56,8 +56,6 @@ public class MonsterSpawner : MonoBehaviour
                     GameManager.AllObjects.Add(Clone);
                     yield return new WaitForSeconds(0.5f);
                 }
-                // Scores from 76 to 90 match no branch, so that pass has no wait beyond the
-                // one-frame yield.
                 if (GameManager.score >= 0 && GameManager.score <= 5)
                 {
                     monsterCount = 1;
@@ -83,7 +81,7 @@ public class MonsterSpawner : MonoBehaviour
                     monsterCount = 1;
                     yield return new WaitForSeconds(0.45f);
                 }
-                else if (GameManager.score > 90 && GameManager.score <= 105)
+                else if (GameManager.score > 75 && GameManager.score <= 105)
                 {
                     monsterCount = 1;
                     yield return new WaitForSeconds(0.4f);

@@ -27,17 +27,12 @@ public class RateGame : MonoBehaviour
 	}
 
     /// <summary>
-    /// This writes no pref, so the next unpaused Update restores visibility from "rateGame".
+    /// Stores 2, which neither Update nor a later death turns back into 1.
     /// </summary>
     public void NeverShowAgain()
     {
-        if (PlayerPrefs.GetInt("rateGame") == 2)
-        {
-            rateGamePanel.SetActive(true);
-        }
-        else
-        {
-            rateGamePanel.SetActive(false);
-        }
+        PlayerPrefs.SetInt("rateGame", 2);
+        PlayerPrefs.Save();
+        rateGamePanel.SetActive(false);
     }
  }

@@ -90,6 +90,7 @@ public class FightTests : GameTest
         // In the storm each touch shoots at once, with no cooldown between shots.
         Play("stick 0 -0.9", "release", "stick 0.3 -0.9", "release", "stick -0.3 -0.9", "release");
         Assert.Equal(3, Lines.Count(l => l == "Play: shotSound") - shots);
+        Assert.True(Shown("IdleHand"), "a release lowers the bow");
         Play("wait 4");
         Assert.True(Shown("UltimateImage"));
         Play("wait 1");
@@ -204,9 +205,12 @@ public class FightTests : GameTest
         Assert.Equal("+" + GameManager.currMoney, Label("EarnedMoney"));
         Assert.Equal(GameManager.money.ToString(), Label("TotalMoney"));
         Assert.Equal(kills, PlayerPrefs.GetInt("highscore"));
+        Assert.True(Shown("NewHighscore"));
         Assert.True(Wrote("Play Games: leaderboard HIGHSCORE_LEADERBOARD_ID best score " + kills));
         Assert.Contains(Label("Joke"), Find("GameOver").GetComponent<GameoverJoke>().jokesRus);
         Assert.True(Shown("RatePanel"));
+        Play("press RateNever", "wait 0.1");
+        Assert.False(Shown("RatePanel"));
         Assert.True(Shown("ShopTip"));
         Assert.True(Wrote("Interstitial ad shown: " + AdController.deathAd));
         Play("press Retry");

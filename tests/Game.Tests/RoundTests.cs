@@ -34,6 +34,12 @@ public class RoundTests : GameTest
         Assert.True(Wrote("Play: thunder"));
         Assert.True(Wrote("Play: IngameMusic"));
         Assert.DoesNotContain(Lines, l => l.Contains("Exception"));
+
+        // From a score of 76 on, each monster is still followed by a pause.
+        GameManager.score = 80;
+        int mobs = Count("Cred(Clone)") + Count("ExplosiveMob(Clone)");
+        Play("wait 4.6");
+        Assert.InRange(Count("Cred(Clone)") + Count("ExplosiveMob(Clone)") - mobs, 4, 6);
     }
 
     [Fact]

@@ -70,7 +70,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void Bow_LastFrostArrowStartsNoCooldown()
+    public void Bow_LastFrostArrowStartsTheCooldown()
     {
         StartRound();
         PlayerController.Immortality = true;
@@ -78,10 +78,10 @@ public class RuleTests : GameTest
         bufController.haveFrostArrow = true;
         Play("wait 0.1", "press Frost", "stick 0 -0.5", "release", "stick 0 -0.5", "release");
         Assert.Equal(1, Count("BattlefrostArrow(Clone)"));
-        Assert.Equal(1, Count("BattleArrow(Clone)"));
+        Assert.Equal(0, Count("BattleArrow(Clone)"));
         Assert.False(PlayerController.frostArrow);
         Assert.False(bufController.haveFrostArrow);
-        Play("stick 0 -0.5", "release");
+        Play("wait 0.3", "stick 0 -0.5", "release");
         Assert.Equal(1, Count("BattleArrow(Clone)"));
     }
 
