@@ -173,7 +173,7 @@ public class Bow : MonoBehaviour
             {
                 float a = Mathf.Atan2(direction.normalized.y, direction.normalized.x) * Mathf.Rad2Deg;
                 AudioManager.audioManager.PlaySound("shotSound");
-                GameObject arrow_ = Instantiate(arrow, BowPrefab.transform.position, Quaternion.AngleAxis(a, Vector3.forward)) as GameObject;
+                GameObject arrow_ = Instantiate(arrow, BowPrefab.transform.position, Quaternion.AngleAxis(a, Vector3.forward));
                 // The force scales with how far the stick is pushed, because direction is not
                 // normalized. A deflection of 0.5 gives 425 instead of 850.
                 arrow_.GetComponent<Rigidbody2D>().AddForce(direction * 850);
@@ -192,7 +192,7 @@ public class Bow : MonoBehaviour
                 {
                 AudioManager.audioManager.PlaySound("shotSound");
                 AudioManager.audioManager.PlaySound("superArrowSound");
-                GameObject superArrow_ = Instantiate(superArrow, BowPrefab.transform.position, Quaternion.AngleAxis(teta, Vector3.forward)) as GameObject;
+                GameObject superArrow_ = Instantiate(superArrow, BowPrefab.transform.position, Quaternion.AngleAxis(teta, Vector3.forward));
                 superArrow_.GetComponent<Rigidbody2D>().AddForce(direction * 850);
                 bufController.superArrowActivated = false;
                 PlayerController.superArrow--;
@@ -207,7 +207,7 @@ public class Bow : MonoBehaviour
                 else if (PlayerController.frostArrow && bufController.frostArrowCount != 0)
                 {
                 AudioManager.audioManager.PlaySound("frostShotSound");
-                GameObject frostArrow_ = Instantiate(frostArrow, BowPrefab.transform.position, Quaternion.AngleAxis(teta, Vector3.forward)) as GameObject;
+                GameObject frostArrow_ = Instantiate(frostArrow, BowPrefab.transform.position, Quaternion.AngleAxis(teta, Vector3.forward));
                 frostArrow_.GetComponent<Rigidbody2D>().AddForce(direction * 850);
                 GameManager.MainCamera.SendMessage("StartingShake2", 1);
         bufController.frostArrowCount--;
@@ -223,7 +223,7 @@ public class Bow : MonoBehaviour
                 else
                 {
                 AudioManager.audioManager.PlaySound("shotSound");
-                GameObject arrow_ = Instantiate(arrow, BowPrefab.transform.position, Quaternion.AngleAxis(teta, Vector3.forward)) as GameObject;
+                GameObject arrow_ = Instantiate(arrow, BowPrefab.transform.position, Quaternion.AngleAxis(teta, Vector3.forward));
                 arrow_.GetComponent<Rigidbody2D>().AddForce(direction * 850);
                 GameManager.MainCamera.SendMessage("StartingShake2", 1);
                 direction = Vector3.zero;

@@ -23,7 +23,7 @@ public class BushEyes : MonoBehaviour
             // The integer range gives 0 to 59 whole seconds, and the 4-second wait after it keeps
             // eyes at least 4 seconds apart.
             yield return new WaitForSeconds(Random.Range(0,60));
-            GameObject eyes = Instantiate(EyesObj, pos[Random.Range(0, pos.Length)], Quaternion.identity);
+            Instantiate(EyesObj, pos[Random.Range(0, pos.Length)], Quaternion.identity);
 
             yield return new WaitForSeconds(4);            
         }
