@@ -46,7 +46,7 @@ public class AdController : MonoBehaviour
         // The rewarded video object is a shared singleton, so its handlers are attached only once
         // here.
         rewardBasedVideo = RewardBasedVideoAd.Instance;
-        rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoReworded;
+        rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
         rewardBasedVideo.OnAdLoaded += HandleRewardBasedVideoLoaded;
         rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
         rewardBasedVideo.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
@@ -98,7 +98,7 @@ public class AdController : MonoBehaviour
        
         GameManager.gameManager.loadingPanel.SetActive(false);
     }
-    public void HandleRewardBasedVideoReworded(object sender, Reward args)
+    public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
         GameManager.gameManager.loadingPanel.SetActive(false);
         

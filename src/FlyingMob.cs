@@ -41,7 +41,7 @@ public class FlyingMob : MonoBehaviour
                 GoBack();
             }
             // Runs even after death, so knockback keeps easing off during the death delay.
-            FadeDiscard();   
+            FadeKnockback();   
         }
     }
 
@@ -131,7 +131,7 @@ public class FlyingMob : MonoBehaviour
     /// With no stored arrow velocity, the mob is pushed along the line from AllObjects[0] to the
     /// arrow. Names matching no prefix get no knockback.
     /// </summary>
-    void HitDiscard(GameObject Arrow)
+    void HitKnockback(GameObject Arrow)
     {
         if (Arrow.GetComponent<arrow>().LastVelocity == new Vector2(0f,0f)) {
             Vector2 newVelocity = Arrow.transform.position - GameManager.AllObjects[0].transform.position;
@@ -151,7 +151,7 @@ public class FlyingMob : MonoBehaviour
         }
     }
 
-    void FadeDiscard()
+    void FadeKnockback()
     {
         // With Mob_Weight 5 at 60 fps, t is about 0.083, so velocity loses about 8% each frame.
         if (GetComponent<Rigidbody2D>().velocity != new Vector2(0f, 0f))
@@ -161,7 +161,7 @@ public class FlyingMob : MonoBehaviour
 
     IEnumerator Hit(GameObject arrow)
     {
-        HitDiscard(arrow);
+        HitKnockback(arrow);
         yield return new WaitForSeconds(0.1f);
     }
     /// <summary>

@@ -165,9 +165,9 @@ public class GameManager : MonoBehaviour
         score += newScoreValue;
     }
 
-    public void AddKill(int newScoreValue) 
+    public void AddKill(int newKillsValue) 
     {
-        kills += newScoreValue;
+        kills += newKillsValue;
         // Both labels show kills, not score.
         killsText.GetComponent<UnityEngine.UI.Text>().text = "" + kills;
         scoreText.GetComponent<UnityEngine.UI.Text>().text = "" + kills;
